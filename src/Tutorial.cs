@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class Tutorial : MonoBehaviour 
+{
+	public Texture2D[] images;
+	Rect rect;
+
+	int idx;
+
+	void Start() {  
+		float temp = Screen.height - Const.banneroffset;
+		// Image box is 0.818 as wide as it is tall, centred horizontally above the banner strip.
+		float temp2 = temp * 0.8181818f;
+		rect = new Rect( (Screen.width - temp2) * 0.5f, 0, temp2, temp );
+
+		idx = 0;
+	}
+
+	void Update() {
+		if(Input.GetMouseButtonDown( 0 )) {
+			// A tap on the last image returns to Title. Any other tap advances.
+			if(idx == images.Length-1) {
+				Application.LoadLevel( "Title" );
+			} else
+				idx++;
+		}
+		if(Input.GetKeyDown( KeyCode.Escape )) {
+			// Escape steps back one image, or leaves from the first one.
+			if(idx == 0) {
+				Application.LoadLevel( "Title" );
+			} else
+				idx--;
+		}
+	}
+
+	void OnGUI() {
+		GUI.DrawTexture( rect, images[idx] );
+	}
+}
