@@ -8,7 +8,7 @@ Host.Logged += Console.WriteLine;
 Scenes.Start();
 
 string line;
-while (!Host.quit && (line = Console.ReadLine()) != null)
+while (!Host.quit && (line = Console.ReadLine()) != null && line.Trim() != "quit")
 {
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     if (words.Length == 0)
@@ -27,7 +27,6 @@ while (!Host.quit && (line = Console.ReadLine()) != null)
                 foreach (Host.Drawing d in Host.drawn)
                     Console.WriteLine(d);
                 break;
-            case "quit": return;
             default: throw new FormatException();
         }
     }
@@ -36,6 +35,8 @@ while (!Host.quit && (line = Console.ReadLine()) != null)
         Console.WriteLine("commands: tap X Y | press X Y | move X Y | release | key Escape | wait S | screen | quit");
     }
 }
+// As Unity does when the application quits, the preferences are written.
+PlayerPrefs.Save();
 
 static float Number(string word)
 {

@@ -18,7 +18,10 @@ public abstract class Session : IDisposable
 {
     static bool launched;
 
-    protected Session()
+    protected Session() { NewPlayer(); }
+
+    /// <summary>Forgets the running game and starts a new preferences file, as a new install would.</summary>
+    protected static void NewPlayer()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
         Host.Reset();
@@ -67,6 +70,13 @@ public abstract class Session : IDisposable
 
     protected static void Tap(Host.Drawing d) { Host.Tap(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2); }
 
+    /// <summary>Leaves the puzzle with its home button.</summary>
+    protected static void Home()
+    {
+        Tap("Effects.style[0].normal");
+        Host.Wait(1);
+    }
+
     protected static bool Logged(string text) { return Host.log.Exists(line => line.Contains(text)); }
 
     /// <summary>The letter tiles still in the bank.</summary>
@@ -76,11 +86,11 @@ public abstract class Session : IDisposable
         return Host.drawn.FindAll(d => d.kind == "label" && tiles.Exists(t => Inside(d, t)));
     }
 
-    /// <summary>The letters shown in the answer boxes, top to bottom, left to right.</summary>
+    /// <summary>The letters shown in the answer boxes, in order, gaps left out.</summary>
     protected static string Answer()
     {
         List<Host.Drawing> boxes = Host.drawn.FindAll(d => d.kind == "box" && d.name.StartsWith("Effects.style"));
-        return string.Concat(Host.drawn.Where(d => d.kind == "label" && boxes.Exists(b => Inside(d, b))).Select(d => d.name));
+        return string.Concat(Host.drawn.Where(d => d.kind == "label" && boxes.Exists(b => Inside(d, b))).Select(d => d.name)).Replace(" ", "");
     }
 
     static bool Inside(Host.Drawing a, Host.Drawing b)
