@@ -20,14 +20,12 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(Product product);
     }
 
-    public interface IStoreExtension { }
-
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
+        T GetExtension<T>();
     }
 
-    public interface IAppleExtensions : IStoreExtension
+    public interface IAppleExtensions
     {
         void RestoreTransactions(Action<bool> callback);
     }
@@ -108,7 +106,7 @@ namespace UnityEngine.Purchasing
                     listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
 
-            public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
+            public T GetExtension<T>() { return (T)(object)this; }
 
             public void RestoreTransactions(Action<bool> callback) { callback(false); }
         }

@@ -16,7 +16,7 @@ namespace UnityEngine
             public string kind, name;
             public Rect rect;
 
-            public override string ToString() { return kind + " " + name + " " + rect; }
+            public override string ToString() { return kind + " " + name.Replace("\n", "\\n") + " " + rect; }
         }
 
         class Routine
@@ -118,7 +118,7 @@ namespace UnityEngine
         /// One frame: Start what is new, Update, coroutines and Invokes whose time has come, OnGUI for
         /// the input event, Layout and Repaint, then a pending scene load.
         /// </summary>
-        public static void Frame()
+        static void Frame()
         {
             frames++;
             for (bool any = true; any; )
@@ -195,6 +195,8 @@ namespace UnityEngine
                     Destroy(go);
                     objects.Remove(go);
                 }
+            routines.RemoveAll(r => r.owner.destroyed);
+            invokes.RemoveAll(r => r.owner.destroyed);
             Log("LoadLevel: " + name);
             scenes[index].build();
             Application.loadedLevel = index;

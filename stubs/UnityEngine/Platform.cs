@@ -31,7 +31,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public const float FRAME = 1f / 30f;
+        internal const float FRAME = 1f / 30f;
 
         public static float deltaTime { get { return FRAME; } }
     }

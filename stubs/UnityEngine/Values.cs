@@ -12,7 +12,6 @@ namespace UnityEngine
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
     }
@@ -129,7 +128,6 @@ namespace UnityEngine
     {
         public static float Round(float f) { return (float)System.Math.Round(f); }
         public static int Max(int a, int b) { return a > b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Abs(float f) { return System.Math.Abs(f); }
