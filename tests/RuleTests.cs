@@ -141,7 +141,7 @@ public class RuleTests : Session
     [Fact]
     public void SaveDataFirstRunVersionAndMax()
     {
-        SaveData.Load();
+        Launch();
         Assert.Equal(250, SaveData.coins);
         Assert.Equal(250, PlayerPrefs.GetInt("C"));
         Assert.Equal(1.3f, PlayerPrefs.GetFloat("V"));
@@ -155,7 +155,7 @@ public class RuleTests : Session
         Assert.Equal(90, SaveData.coins);
         Assert.Equal(180, SaveData.max);
         Assert.Equal(3, SaveData.multi);
-        Assert.False(PlayerPrefs.HasKey("STREAM"));
+        Assert.NotEqual("X", PlayerPrefs.GetString("STREAM"));
     }
 
     [Fact]

@@ -17,13 +17,17 @@ using Xunit;
 public abstract class Session : IDisposable
 {
     static bool launched;
+    static string prefs;
 
     protected Session() { NewPlayer(); }
 
     /// <summary>Forgets the running game and starts a new preferences file, as a new install would.</summary>
     protected static void NewPlayer()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
+        if (prefs != null)
+            File.Delete(prefs);
+        prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+        Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
         Host.Reset();
         UnityPurchasing.SwitchToPay(false);
         // Statics that a new process starts with and that the game itself never resets.
