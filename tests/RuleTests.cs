@@ -109,6 +109,29 @@ public class RuleTests : Session
     }
 
     [Fact]
+    public void EveryEffectRevealsResumesAndFinishes()
+    {
+        Launch();
+        SaveData.rated = true; // no rate prompt between the wins
+        for (int fx = FX.FISHEYE; fx <= FX.TWIRL; fx++)
+        {
+            int level = System.Array.FindIndex(Challenge.list, c => c.fx == fx);
+            Play(level);
+            Tap("Effects.tex[1]");
+            Host.Wait(0.5f);
+            Tap("Effects.tex[1]");
+            Home();
+            Tap("Title.style[0].normal");
+            Host.Wait(1);
+            Assert.Equal(2, SaveData.current.step);
+            Win();
+            Assert.Equal(level + 1, SaveData.current.level);
+            Application.LoadLevel("Title");
+            Host.Wait(1);
+        }
+    }
+
+    [Fact]
     public void PackDataKeepsALevelsStateUntilTheLevelChanges()
     {
         PackData pack = new PackData("T");
