@@ -129,6 +129,7 @@ public class RuleTests : Session
             Application.LoadLevel("Title");
             Host.Wait(1);
         }
+        Assert.False(Logged("has no receiver"));
     }
 
     [Fact]

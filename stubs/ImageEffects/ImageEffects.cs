@@ -6,6 +6,8 @@ public class Fisheye : MonoBehaviour
 {
     public float strengthX, strengthY;
     public Shader fishEyeShader;
+
+    public void Disable() { enabled = false; }
 }
 
 public class VortexEffect : MonoBehaviour
@@ -26,4 +28,6 @@ public class ContrastEnhance : MonoBehaviour
 {
     public float intensity, threshhold, blurSpread;
     public Shader contrastCompositeShader, separableBlurShader;
+
+    public void Disable() { enabled = false; }
 }
