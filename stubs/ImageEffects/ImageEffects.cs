@@ -1,5 +1,6 @@
 // Stand-ins for Unity's standard image effects (Fisheye, VortexEffect, TwirlEffect and
-// ContrastEnhance). Nothing is rendered: each only holds the values that the game's tweens move.
+// ContrastEnhance). Nothing is rendered: each only holds the values that the game's tweens move, and the
+// fisheye and contrast effects turn themselves off on the "Disable" message.
 using UnityEngine;
 
 public class Fisheye : MonoBehaviour
