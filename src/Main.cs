@@ -191,16 +191,16 @@ public class Main : MonoBehaviour
                             }
                             break;
                         case 3:
-                            // The longer end word gets the middle word as company, so the two
+                            // The shorter end word gets the middle word as company, so the two
                             // lines come out closer in length. "ELEPHANT IN ROOM" becomes
-                            // "ELEPHANT" and then "IN ROOM".
+                            // "ELEPHANT" and then "IN ROOM", whose longest line is 8.
                             if (split[0].Length > split[2].Length) {
                                 win_message = split[0] + "\n" + split[1] + " " + split[2];
-                                win_message_longest_word = split[1].Length + 1 + split[2].Length;
+                                win_message_longest_word = Mathf.Max(split[0].Length, split[1].Length + 1 + split[2].Length);
                             }
                             else {
                                 win_message = split[0] + " " + split[1] + "\n" + split[2];
-                                win_message_longest_word = split[0].Length + 1 + split[1].Length;
+                                win_message_longest_word = Mathf.Max(split[0].Length + 1 + split[1].Length, split[2].Length);
                             }
                             break;
                         case 4:
