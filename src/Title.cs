@@ -66,7 +66,7 @@ public class Title : MonoBehaviour
 		AB.Load();
 		SmartPopup.Load();
 		Sharer.Load();
-		SaveData.mode = 0;
+		SaveData.mode = MODE.REGULAR;
 	}
 	void Start() {  
 
@@ -85,37 +85,37 @@ public class Title : MonoBehaviour
 
 			// A square as tall as the screen, centred horizontally. It overflows the sides on
 			// narrow screens.
-			rect[0] = new Rect( (w - Screen.height) * 0.5f, 0, Screen.height, Screen.height );
-			float temp = w * 0.8f;
+			rect[REC.BACK] = new Rect( (w - Screen.height) * 0.5f, 0, Screen.height, Screen.height );
+			float width = w * 0.8f;
 			// The fixed factors keep each image's aspect ratio. For example, the logo's height is
 			// 0.618 of its width.
-			rect[1] = new Rect( w * 0.1f, h * 0.1f, temp, temp * 0.6183575f );
-			temp = w * 0.5f;
-			rect[2] = new Rect( w * 0.25f, h * 0.1f + rect[1].height * 1.05f, temp, temp * 0.2769231f );
+			rect[REC.LOGO] = new Rect( w * 0.1f, h * 0.1f, width, width * 0.6183575f );
+			width = w * 0.5f;
+			rect[REC.TYPE] = new Rect( w * 0.25f, h * 0.1f + rect[REC.LOGO].height * 1.05f, width, width * 0.2769231f );
 
-			float topMargin = h * 0.04f, bottomMargin = h * 0.015f;
-			rect[3] = new Rect( bottomMargin, h - bottomMargin - topMargin, topMargin * 0.4117647f, topMargin );
-			rect[9] = new Rect( bottomMargin, h - bottomMargin - topMargin * 4, topMargin * 1.5f, topMargin * 4 );
-			rect[10] = new Rect( bottomMargin + rect[9].width * 1.5f, rect[3].y, topMargin, topMargin );
-			temp = w * 0.5f;
-			rect[4] = new Rect( w * 0.25f, rect[2].y + rect[2].height * 2, temp, temp * 0.3150289f );
-			rect[5] = new Rect( w * 0.25f, rect[4].y + rect[4].height * 1.1f, temp, temp * 0.17052023f );
-			topMargin = h * 0.048f;
-			temp = topMargin * 3.3695652f;
-			// rect[7] is a copy of rect[6] because Rect is a struct. It is then widened leftwards:
-			// x - 0.241w with width 1.241w keeps the right edge in place.
-			rect[7] = rect[6] = new Rect( w * 0.98f - temp, h * 0.016f, temp, topMargin );
-			midp[0] = Fonts.GetMidpoint( ref rect[6] );
-			rect[7].x -= rect[7].width * 0.24107143f;
-			rect[7].width *= 1.2410715f;
-			midp[2] = Fonts.GetMidpoint( ref rect[7] );
-			rect[8] = rect[6];
-			rect[8].x += rect[8].width * 0.475f;
-			rect[8].width *= 0.6f;
-			midp[3] = Fonts.GetMidpoint( ref rect[8] );
-			rect[11] = rect[6];
-			rect[11].y += rect[6].height;
-			rect[11].height = rect[6].width * 0.3510896f;
+			float size = h * 0.04f, margin = h * 0.015f;
+			rect[REC.INFO] = new Rect( margin, h - margin - size, size * 0.4117647f, size );
+			rect[REC.INFH] = new Rect( margin, h - margin - size * 4, size * 1.5f, size * 4 );
+			rect[REC.TROP] = new Rect( margin + rect[REC.INFH].width * 1.5f, rect[REC.INFO].y, size, size );
+			width = w * 0.5f;
+			rect[REC.PLAY] = new Rect( w * 0.25f, rect[REC.TYPE].y + rect[REC.TYPE].height * 2, width, width * 0.3150289f );
+			rect[REC.HOTO] = new Rect( w * 0.25f, rect[REC.PLAY].y + rect[REC.PLAY].height * 1.1f, width, width * 0.17052023f );
+			size = h * 0.048f;
+			width = size * 3.3695652f;
+			// rect[REC.COIL] is a copy of rect[REC.COIN] because Rect is a struct. It is then widened
+			// leftwards: x - 0.241w with width 1.241w keeps the right edge in place.
+			rect[REC.COIL] = rect[REC.COIN] = new Rect( w * 0.98f - width, h * 0.016f, width, size );
+			midp[MID.COIN] = Fonts.GetMidpoint( ref rect[REC.COIN] );
+			rect[REC.COIL].x -= rect[REC.COIL].width * 0.24107143f;
+			rect[REC.COIL].width *= 1.2410715f;
+			midp[MID.COIL] = Fonts.GetMidpoint( ref rect[REC.COIL] );
+			rect[REC.COIT] = rect[REC.COIN];
+			rect[REC.COIT].x += rect[REC.COIT].width * 0.475f;
+			rect[REC.COIT].width *= 0.6f;
+			midp[MID.COIT] = Fonts.GetMidpoint( ref rect[REC.COIT] );
+			rect[REC.DEAL] = rect[REC.COIN];
+			rect[REC.DEAL].y += rect[REC.COIN].height;
+			rect[REC.DEAL].height = rect[REC.COIN].width * 0.3510896f;
 		}
 
 
@@ -138,19 +138,19 @@ public class Title : MonoBehaviour
 			Vector2 v = new Vector2( Input.mousePosition.x, Screen.height - Input.mousePosition.y );
 			if(Input.GetMouseButtonDown( 0 )) {
 				// Store.offer decides which coin button exists, so only that one can be selected.
-				if(Store.offer > 1 && rect[6].Contains( v )) btn_sel = 6;
-				else if(Store.offer <= 1 && rect[7].Contains( v )) btn_sel = 7;
-				else if(rect[9].Contains( v )) btn_sel = 9;
-				else if(rect[10].Contains( v )) btn_sel = 10;
+				if(Store.offer > 1 && rect[REC.COIN].Contains( v )) btn_sel = REC.COIN;
+				else if(Store.offer <= 1 && rect[REC.COIL].Contains( v )) btn_sel = REC.COIL;
+				else if(rect[REC.INFH].Contains( v )) btn_sel = REC.INFH;
+				else if(rect[REC.TROP].Contains( v )) btn_sel = REC.TROP;
 			} else if(btn_sel != -1)  btn_down = rect[btn_sel].Contains( v ) ? btn_sel : -1;
 		} else if(Input.GetMouseButtonUp( 0 )) btn_down = btn_sel = -1;
 		// No button looks pressed while an overlay is open.
 		if(Store.IsOpen() || Popup.open) btn_down = -1; 
 
 		if(rep) {
-			GUI.DrawTexture( rect[0], Const.bg_tex, ScaleMode.StretchToFill );
-			GUI.DrawTexture( rect[1], tex[TEX.LOGO] );
-			GUI.DrawTexture( rect[2], tex[TEX.TYPE] );
+			GUI.DrawTexture( rect[REC.BACK], Const.bg_tex, ScaleMode.StretchToFill );
+			GUI.DrawTexture( rect[REC.LOGO], tex[TEX.LOGO] );
+			GUI.DrawTexture( rect[REC.TYPE], tex[TEX.TYPE] );
 		}
 		if(Button( ref rect[REC.PLAY], style[STY.PLAY] ))
 			Application.LoadLevel( SaveData.current.level < Challenge.list.Length ? (SaveData.current.level >= SaveData.max && !SaveData.deluxe ? "Wall" : "Effects") : "OfferWall" );
