@@ -78,7 +78,7 @@ public class Wall:MonoBehaviour {
 
 		// All four rows start as copies of one rect. Without the 300 row they start lower (1.75 vs
 		// 1.35 title heights) and later rows move up one 1.12-height step.
-		rect[REC.FMOR] = rect[REC.FALL] = rect[REC.F300] = rect[REC.F_60] = new Rect(w * 0.1f, rect[0].y + rect[0].height * (are300left?1.35f:1.75f), w * 0.8f, w * 0.8f * 0.2f);
+		rect[REC.FMOR] = rect[REC.FALL] = rect[REC.F300] = rect[REC.F_60] = new Rect(w * 0.1f, rect[REC.TITL].y + rect[REC.TITL].height * (are300left?1.35f:1.75f), w * 0.8f, w * 0.8f * 0.2f);
 		rect[REC.F300].y += rect[REC.F_60].height * 1.12f;
 		rect[REC.FALL].y += rect[REC.F_60].height * (are300left?2.24f:1.12f);
 		rect[REC.FMOR].y += rect[REC.F_60].height * (are300left?3.36f:2.24f);
@@ -167,7 +167,7 @@ public class Wall:MonoBehaviour {
 			Application.LoadLevel ("Title");
 		}
 		if (Button (REC.STAR, TEX.STUP, TEX.STDW)) {
-			Popup.Open (3);
+			Popup.Open (Popup.RESE);
 		}
 
 		Fonts.DrawSize (ref rect [REC.LEFT], ref leftpiv, Fonts.serif_center_white, left, 0.65f);
