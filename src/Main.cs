@@ -124,8 +124,8 @@ public class Main : MonoBehaviour
     private static string[] animals = { "Bird", "Birds", "Animal", "Animals", "Insect", "Insects", "Bug" };
     private static string[] logos = { "Company", "Car Company", "Social Network", "Retail", "Bank", "Organization" };
     private static int run = 0;
-    private static int[] buttons = { 8, 4, 5, 3, 22 };
-    private static int[] winbuttons = { 3, 15, 24 };
+    private static int[] buttons = { REC.FRM, REC.HIN, REC.BOM, REC.COI, REC.CAL };
+    private static int[] winbuttons = { REC.COI, REC.CNT, REC.BUY };
     private static bool mentioned = false;
 
     private string guess {
@@ -149,7 +149,7 @@ public class Main : MonoBehaviour
             if (value) {
                 // Same rule as in Reveal. The spritemap and scatter effects (3 and 4) keep their
                 // piece tweens so that fin() can finish the layout.
-                if (Challenge.current.fx != 3 && Challenge.current.fx != 4) {
+                if (Challenge.current.fx != FX.SPRITEMAP && Challenge.current.fx != FX.SCATTER) {
                     HOTween.Kill();
                 }
                 // fin() is called on every success, even when Reveal has already called it at
@@ -213,7 +213,7 @@ public class Main : MonoBehaviour
                 // sets step to 5, which needs COINS_PER_MULTI to have at least 6 entries.
                 coins_earned = Const.COINS_PER_MULTI[SaveData.current.step];
                 if (skip) {
-                    win_tex = Resources.Load("Skip/Skip_" + "0" + Random.Range(0, 8).ToString()) as Texture2D;
+                    win_tex = Resources.Load("Skip/Skip_0" + Random.Range(0, 8).ToString()) as Texture2D;
                 }
                 else {
                     int win_idx = Random.Range(0, 23);
@@ -285,9 +285,9 @@ public class Main : MonoBehaviour
             freehint = Challenge.freehint.Contains(SaveData.current.level);
             freebomb = Challenge.freebomb.Contains(SaveData.current.level);
         }
-        if (run>=3 && !SaveData.rated && !mentioned && SaveData.current.level > 10 && SaveData.mode == 0) {
+        if (run>=3 && !SaveData.rated && !mentioned && SaveData.current.level > 10 && SaveData.mode == MODE.REGULAR) {
             mentioned = true;
-            Popup.Open(2);
+            Popup.Open(Popup.RATE);
         }
         w = Screen.width;
         h = Screen.height - Const.banneroffset;
@@ -303,25 +303,25 @@ public class Main : MonoBehaviour
         // Each effect setup sets conf and fin, which Reveal and success call later. An fx outside
         // 0–9 leaves both unset.
         switch (ID) {
-            case 0:
+            case FX.FISHEYE:
                 Start_FishEye(); break;
-            case 1:
+            case FX.VORTEX:
                 Start_Vortex(); break;
-            case 2:
+            case FX.CONTRAST:
                 Start_Contrast(); break;
-            case 3:
+            case FX.SPRITEMAP:
                 Start_Spritemap(); break;
-			case 4:
+			case FX.SCATTER:
 				Start_Scatter(); break;
-            case 5:
+            case FX.CLOSEUP:
                 Start_Closeup(); break;
-            case 6:
+            case FX.STRIPES:
                 Start_Stripes(); break;
-            case 7:
+            case FX.MAGNIFY:
                 Start_Magnify(); break;
-			case 8:
+			case FX.WIGGLE:
 				Start_Wiggle(); break;
-            case 9:
+            case FX.TWIRL:
                 Start_Twirl(); break;
         }
         // Only spritemap and scatter set every_x, which is a repeating shuffle driven by the
@@ -602,7 +602,7 @@ public class Main : MonoBehaviour
         GetComponent<Camera>().aspect = IMAGE_HEIGHT_RATIO;
         // These effects draw separate planes around the origin, so the camera has to face them
         // from z = -100.
-        if (new int[] { 3, 4, 6 }.Contains(ID)) {
+        if (new int[] { FX.SPRITEMAP, FX.SCATTER, FX.STRIPES }.Contains(ID)) {
             transform.position = new Vector3(0f, 0f, -100f);
             transform.rotation = Quaternion.Euler(0f, 0f, 0f);
         }
@@ -698,8 +698,7 @@ public class Main : MonoBehaviour
         if (got_down) {
             btn_sel = btn_down = btn_over = -1;
             if (inques && letters_in < compare.Length) {
-				// 40 to 53 are the tile rects from Q00 up to Q00 + 13.
-				for (int i = 40; i < 54; i++) {
+				for (int i = REC.Q00; i < REC.Q00 + letters.Length; i++) {
 					if (rect[i].Contains(mouse)) {
 						btn_over = i;
 						break;
@@ -731,7 +730,7 @@ public class Main : MonoBehaviour
                 }
 			}
             if (inques && letters_in < compare.Length) {
-                for (int i = 40; i < 54; i++) {
+                for (int i = REC.Q00; i < REC.Q00 + letters.Length; i++) {
 					if (rect[i].Contains(mouse)) {
 						btn_over = i;
 						break;
@@ -1597,7 +1596,7 @@ public class Main : MonoBehaviour
     /// ends once no open slot is left.
     /// </summary>
     private bool Hint(int offset = 0) {
-        if (!freehint && SaveData.coins < 50) {
+        if (!freehint && SaveData.coins < Const.HINT_COST) {
             Store.Open(true);
             return false;
         }
@@ -1645,7 +1644,7 @@ public class Main : MonoBehaviour
         }
         SaveData.total_hints++;
         if (!freehint) {
-            SaveData.coins -= 50;
+            SaveData.coins -= Const.HINT_COST;
         }
         else {
             freehint = false;
@@ -1659,7 +1658,7 @@ public class Main : MonoBehaviour
     /// been placed in the guess.
     /// </summary>
     private bool Bomb() {
-        if (!freebomb && SaveData.coins < 200) {
+        if (!freebomb && SaveData.coins < Const.BOMB_COST) {
             Store.Open(true);
             return false;
         }
@@ -1684,7 +1683,7 @@ public class Main : MonoBehaviour
         SaveData.total_bombs++;
         SaveData.current.Trashed();
         if (!freebomb) {
-            SaveData.coins -= 200;
+            SaveData.coins -= Const.BOMB_COST;
         }
         AB.Bomb();
         return true;
@@ -1699,10 +1698,10 @@ public class Main : MonoBehaviour
         if (rvlcount >= 4) {
             if (increment) {
                 if (SaveData.skips > 0) {
-                    Popup.Open(0);
+                    Popup.Open(Popup.SKIP);
                 }
                 else {
-                    Popup.Open(1);
+                    Popup.Open(Popup.MORE);
                 }
             }
             else {
@@ -1719,7 +1718,7 @@ public class Main : MonoBehaviour
             // Effects 3 and 4 tween each piece's transform, and their finish moves those same
             // tweens. Killing every tween here would stop the pieces from settling, so only the
             // other effects are killed.
-            if (ID != 4 && ID != 3) {
+            if (ID != FX.SCATTER && ID != FX.SPRITEMAP) {
                 HOTween.Kill();
             }
             fin();
