@@ -170,8 +170,8 @@ public class SaveData
 		// 250 straight away.
 		if(PlayerPrefs.HasKey( "V" )) {
 			_coins = PlayerPrefs.GetInt( "C" );
-			// Saves written by versions below 1.3 get STREAM set once. Line 302 then stamps 1.3,
-			// so this runs only once.
+			// Saves written by versions below 1.3 get STREAM set once. The SetFloat below then
+			// stamps 1.3, so this runs only once.
 			if(PlayerPrefs.GetFloat( "V" ) < 1.3f) {
 				PlayerPrefs.SetString( "STREAM", "X" );
 				PlayerPrefs.Save();
@@ -190,7 +190,7 @@ public class SaveData
 
 		PlayerPrefs.SetFloat( "V", 1.3f );
 		// Each MAX step adds 60 levels. MAX 2 gives (1 + 2) × 60 = 180.
-		max = (1 + (PlayerPrefs.HasKey( "MAX" ) ? PlayerPrefs.GetInt( "MAX" ) : 0)) * 60; 
+		max = (1 + (PlayerPrefs.HasKey( "MAX" ) ? PlayerPrefs.GetInt( "MAX" ) : 0)) * Const.LEVELS_PER_UNLOCK; 
 		deluxe = PlayerPrefs.HasKey( "DX" );
 		Const.px_tex = Resources.Load( "PX" ) as Texture2D;
 		Const.bg_tex = Resources.Load( "BG" ) as Texture2D;

@@ -13,7 +13,7 @@ public class Store:MonoBehaviour , IStoreListener {
   public static int offer = 2;
   static int dow = -1;
   static int sel = -1;
-  static int[] buttons = new int[]{2,3,5,6,4,7,9,12};
+  static int[] buttons = new int[]{REC.CSMA,REC.CMED,REC.CALL,REC.DOUB,REC.NO__,REC.REST,REC.BOAR,REC.OFFE};
   static string[] productIdentifiers = new string[]{"small","medium","doubler","tripler","quadrupler","skips","intro","quadoffer","unlock","deluxe","large","unlock300"};
   static string[] multis = new string[]{"DOUBLE_","TRIPLE_","QUADRUPLE_"};
   static List<string> consumables = new List<string>(new string[]{"unlock","unlock300","small","medium","large","lrg","skips","3skips"});
@@ -227,8 +227,8 @@ public class Store:MonoBehaviour , IStoreListener {
       }
       
       switch(offer){
-        case 0: OfferButton(5); Fonts.Draw(ref rect[REC.LEFT],Fonts.serif_center,left); GUIUtility.ScaleAroundPivot(entity.scale,pivot); Fonts.DrawSize(ref rect[REC.LEVS],ref midp[MID.LEVS],Fonts.serif_center,levs,0.65f); GUIUtility.ScaleAroundPivot(entity.scale,pivot); break;
-        case 1: OfferButton(6); break;
+        case 0: OfferButton(TEX.INTR); Fonts.Draw(ref rect[REC.LEFT],Fonts.serif_center,left); GUIUtility.ScaleAroundPivot(entity.scale,pivot); Fonts.DrawSize(ref rect[REC.LEVS],ref midp[MID.LEVS],Fonts.serif_center,levs,0.65f); GUIUtility.ScaleAroundPivot(entity.scale,pivot); break;
+        case 1: OfferButton(TEX.OFQU); break;
         case 2:
           if(dow == REC.OFFE){
             GUI.color = new Color(0.8f,0.8f,0.8f,1f);
@@ -373,8 +373,8 @@ public class Store:MonoBehaviour , IStoreListener {
   static void GiveUnlock(string at){
     int number = int.Parse(at.Substring(3));
     if(number >= SaveData.max){
-      SaveData.max = number + 60;
-      PlayerPrefs.SetInt("MAX",number/60);
+      SaveData.max = number + Const.LEVELS_PER_UNLOCK;
+      PlayerPrefs.SetInt("MAX",number/Const.LEVELS_PER_UNLOCK);
       PlayerPrefs.Save();
     }
     if(Application.loadedLevelName.Equals("Wall")){
@@ -385,7 +385,7 @@ public class Store:MonoBehaviour , IStoreListener {
 
   
   static void GiveUnlock(){ 
-    SaveData.max += 60;
+    SaveData.max += Const.LEVELS_PER_UNLOCK;
     PlayerPrefs.SetInt("MAX",PlayerPrefs.HasKey("MAX") ? PlayerPrefs.GetInt("MAX")+1:1);
     PlayerPrefs.Save();
     if(Application.loadedLevelName.Equals("Wall")){
@@ -589,8 +589,7 @@ public class Store:MonoBehaviour , IStoreListener {
   void InitializeUnityIAP(){
     var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
     foreach(string productid in productIdentifiers){
-      string id = productid;
-      bool consumable = consumables.Contains(id);
+      bool consumable = consumables.Contains(productid);
       builder.AddProduct(productid,consumable ? ProductType.Consumable: ProductType.NonConsumable);
     }
     UnityPurchasing.Initialize(this,builder);
