@@ -80,8 +80,7 @@ public class Fonts
 	}
 
 	public static void Draw( ref Rect r, GUIStyle style, string message ) {
-		Vector2 temp = GetMidpoint( ref r );
-		GUIUtility.ScaleAroundPivot( ratio, temp );
+		GUIUtility.ScaleAroundPivot( ratio, GetMidpoint( ref r ) );
 		GUI.Label( AdjustRect( ref r ), message, style );
 		GUI.matrix = Const.identity;
 	}

@@ -79,8 +79,8 @@ public class OfferWall : MonoBehaviour {
         // alt is true before the last challenge; it picks the alternate header and full-size
         // scaling.
         alt = SaveData.current.level < Challenge.list.Length - 1;
-        // 0x17 is 23, one slot per REC constant, TIT through BA2.
-        rect = new Rect[0x17];
+        // One slot per REC constant, TIT through BA2.
+        rect = new Rect[23];
         HOTween.To(this, 1f, new TweenParms().Prop("scale", Vector2.one).Ease(EaseType.EaseOutElastic));
         w = Screen.width;
         // Height excludes the banner strip so the layout centres in the visible area.
@@ -90,28 +90,28 @@ public class OfferWall : MonoBehaviour {
         rect[REC.ALT] = rect[REC.TOP];
         rect[REC.ALT].height = rect[REC.ALT].width * 0.22690058f;
         rect[REC.ALT].y -= rect[REC.ALT].height * 0.5f;
-        // spay is a row height: a fifth of the 0.8w row width, e.g. 0.16w.
-        float spay = w * (float)0.8f * (float)0.2f;
-        rect[REC.ANI] = new Rect(w*0.1f,  rect[REC.TOP].y + spay*1.1f, w*0.8f, spay);
-        rect[REC.QUO] = new Rect(w*0.1f,  rect[REC.TOP].y + spay*2.15f, w*0.8f, spay);
-        rect[REC.EFX] = new Rect(w*0.1f,  rect[REC.TOP].y + spay*3.2f, w*0.8f, spay);
-        rect[REC.RUS] = new Rect(w*0.1f,  rect[REC.TOP].y + spay*4.25f, w*0.8f, spay);
+        // A row is a fifth as high as its 0.8w width, e.g. 0.16w.
+        float row_height = w * 0.8f * 0.2f;
+        rect[REC.ANI] = new Rect(w*0.1f,  rect[REC.TOP].y + row_height*1.1f, w*0.8f, row_height);
+        rect[REC.QUO] = new Rect(w*0.1f,  rect[REC.TOP].y + row_height*2.15f, w*0.8f, row_height);
+        rect[REC.EFX] = new Rect(w*0.1f,  rect[REC.TOP].y + row_height*3.2f, w*0.8f, row_height);
+        rect[REC.RUS] = new Rect(w*0.1f,  rect[REC.TOP].y + row_height*4.25f, w*0.8f, row_height);
         rect[REC.HOM] = new Rect(w*0.525f, rect[REC.RUS].y + rect[REC.RUS].height*1.15f, w * 0.35f, w * 0.35f * 0.29422718f);
         rect[REC.STA] = new Rect(w*0.125f, rect[REC.RUS].y + rect[REC.RUS].height*1.15f, w * 0.35f, w * 0.35f * 0.29422718f);
         rect[REC.BA1] = new Rect(w*0.1f, rect[REC.TOP].y + rect[REC.TOP].height*0.5f, w*0.8f, w*0.8f*0.0065116277f);
         rect[REC.BA2] = new Rect(w*0.1f, rect[REC.TOP].y, w*0.8f, w*0.8f*0.0065116277f);
         // Icons and arrows are sized from 95% of a row, so icons sit slightly inside it.
-        spay *= 0.95f;
-        float sqay = spay * 0.6f;
-        float wxay = sqay * 1.0443038f;
-        float wspan = (rect[REC.ANI].height - wxay)*0.5f;
-        float sway = wspan * 0.5f;
+        row_height *= 0.95f;
+        float arrow_width = row_height * 0.6f;
+        float arrow_height = arrow_width * 1.0443038f;
+        float arrow_inset = (rect[REC.ANI].height - arrow_height)*0.5f;
+        float text_inset = arrow_inset * 0.5f;
         // Relies on the ANI..RUS, IAN..IRU, AAN..ARU and TAN..TRU groups being consecutive in
         // matching order.
         for(int i=0; i<4; i++) {
-            rect[REC.IAN + i] = new Rect(w*0.1f, rect[REC.ANI+i].y,  spay, spay);
-            rect[REC.AAN + i] = new Rect(w*0.8f, rect[REC.ANI+i].y + wspan, sqay,  wxay);
-            rect[REC.TAN + i] = new Rect(w*0.275f, rect[REC.ANI+i].y + sway, w*0.5f, w*0.5f*0.23428571f);
+            rect[REC.IAN + i] = new Rect(w*0.1f, rect[REC.ANI+i].y,  row_height, row_height);
+            rect[REC.AAN + i] = new Rect(w*0.8f, rect[REC.ANI+i].y + arrow_inset, arrow_width,  arrow_height);
+            rect[REC.TAN + i] = new Rect(w*0.275f, rect[REC.ANI+i].y + text_inset, w*0.5f, w*0.5f*0.23428571f);
             // Builds "p1".."p4"; each row fades in 0.5 s after the previous, starting at 0.25 s.
             HOTween.To(this, 1f, new TweenParms().Prop("p"+(i+1), 1f).Delay(0.25f+0.5f*i).Ease(EaseType.EaseInExpo));
         }

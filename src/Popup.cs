@@ -71,15 +71,15 @@ public class Popup : MonoBehaviour {
             Resources.Load("Popup/Reset") as Texture2D   
         };
         float w = Screen.width;
-        // spay is the dialog box height; the box spans 0.9 of the screen width.
-        float spay = w * 0.56371844f;
-        Rect box = new Rect(w*0.05f, (Screen.height - Const.banneroffset - spay)*0.5f, w*0.9f, spay);
+        // The box spans 0.9 of the screen width.
+        float box_height = w * 0.56371844f;
+        Rect box = new Rect(w*0.05f, (Screen.height - Const.banneroffset - box_height)*0.5f, w*0.9f, box_height);
         mid = Fonts.GetMidpoint(ref box);
-        // Button width is a quarter of 3.378788 box heights, about 0.845 spay.
-        float buty = spay * 3.378788f * 0.25f;
-        rect[REC._OK] = new Rect((w-buty)*0.5f, box.y + spay * 0.7f, buty, spay * 0.25f);
+        // Button width is a quarter of 3.378788 box heights, about 0.845 box heights.
+        float width = box_height * 3.378788f * 0.25f;
+        rect[REC._OK] = new Rect((w-width)*0.5f, box.y + box_height * 0.7f, width, box_height * 0.25f);
         Rect but = rect[REC._OK];
-        but.height = spay * 0.21f;
+        but.height = box_height * 0.21f;
         // Fixes the yes/no button aspect at 2.727:1 from its height.
         but.width = but.height * 2.7272727f;
         rect[REC._NO] = rect[REC.YES] = but;
@@ -90,7 +90,7 @@ public class Popup : MonoBehaviour {
         rect[REC.TXT].height *= 0.75f;
         rect[REC.__X] = rect[REC.TXT];
         rect[REC.__X].height *= 0.6f;
-        rect[REC.__X].y += spay * 0.325f;
+        rect[REC.__X].y += box_height * 0.325f;
         rect[REC.__X].width *= 0.15f;
         rect[REC.__X].x += rect[REC.TXT].width*0.175f;
         rect[REC.ARR] = rect[REC.__X];
@@ -107,15 +107,15 @@ public class Popup : MonoBehaviour {
         rect[REC.YNU] = new Rect(0f, 0f, 1f, 0.36666667f);
         rect[REC.YND] = new Rect(0f, 0.5f, 1f, 0.36666667f);
 
-        float tity = spay * 0.125f;
-        buty = tity * 7.8311687f;
+        float title_height = box_height * 0.125f;
+        width = title_height * 7.8311687f;
         // All titles share height and top; only widths differ, recentered per title.
-        rect[REC.TRE] = rect[REC.TRA] = rect[REC.TMO] = rect[REC.TSK] = new Rect(box.x + (box.width - buty)*0.5f, box.y + spay * 0.08f, buty, tity);
-        rect[REC.TRA].width = tity * 7.16f;
+        rect[REC.TRE] = rect[REC.TRA] = rect[REC.TMO] = rect[REC.TSK] = new Rect(box.x + (box.width - width)*0.5f, box.y + box_height * 0.08f, width, title_height);
+        rect[REC.TRA].width = title_height * 7.16f;
         rect[REC.TRA].x = box.x + (box.width - rect[REC.TRA].width)*0.5f;
-        rect[REC.TRE].width = tity * 10.506494f;
+        rect[REC.TRE].width = title_height * 10.506494f;
         rect[REC.TRE].x = box.x + (box.width - rect[REC.TRE].width)*0.5f;
-        rect[REC.TMO].width = tity * 8.090909f;
+        rect[REC.TMO].width = title_height * 8.090909f;
         rect[REC.TMO].x = box.x + (box.width - rect[REC.TMO].width)*0.5f;
     }
 

@@ -52,20 +52,20 @@ public class Sharer : MonoBehaviour {
         };
         w = Screen.width;
         h = Screen.height - Const.banneroffset;
-        float rapa = w * 0.9f;
+        float width = w * 0.9f;
         // Box aspect: height is 1.3345389 times width.
-        float raya = rapa * 1.3345389f;
-        Rect box = new Rect(w * 0.05f, (h - raya) * 0.5f, rapa, raya);
+        float height = width * 1.3345389f;
+        Rect box = new Rect(w * 0.05f, (h - height) * 0.5f, width, height);
 
-        raya = box.width * 0.2f;
+        height = box.width * 0.2f;
         // Site icons form a 2x3 grid, 0.3 box widths apart across and 1.2 icon sizes apart down.
-        rect[REC.GOO] = new Rect(box.x + box.width * 0.25f, box.y + box.height * 0.3f, raya, raya);
+        rect[REC.GOO] = new Rect(box.x + box.width * 0.25f, box.y + box.height * 0.3f, height, height);
         rect[REC.TWI] = rect[REC.FAC] = rect[REC.GOO];
         rect[REC.FAC].x += box.width * 0.3f;
-        rect[REC.TWI].y += raya * 1.2f;
+        rect[REC.TWI].y += height * 1.2f;
         rect[REC.TUM] = rect[REC.PIN] = rect[REC.TWI];
         rect[REC.PIN].x += box.width * 0.3f;
-        rect[REC.TUM].y += raya * 1.2f;
+        rect[REC.TUM].y += height * 1.2f;
         rect[REC.RED] = rect[REC.TUM];
         rect[REC.RED].x += box.width * 0.3f;
 
@@ -108,7 +108,7 @@ public class Sharer : MonoBehaviour {
         GUI.DrawTexture(rect[REC.TITL], tex[TEX.TIT]);
         // The title is drawn twice, the second pass through the text material.
         Graphics.DrawTexture(rect[REC.TITL], tex[TEX.TIT], tmat);
-        GUI.color = new Color32(0, 0x9F, 223, 0xFF);
+        GUI.color = new Color32(0, 159, 223, 255);
 
         GUI.DrawTexture(rect[REC.LIN1], Const.px_tex);
         GUI.DrawTexture(rect[REC.LIN2], Const.px_tex);

@@ -8,10 +8,10 @@ public class Tutorial : MonoBehaviour
 	int idx;
 
 	void Start() {  
-		float temp = Screen.height - Const.banneroffset;
+		float height = Screen.height - Const.banneroffset;
 		// Image box is 0.818 as wide as it is tall, centred horizontally above the banner strip.
-		float temp2 = temp * 0.8181818f;
-		rect = new Rect( (Screen.width - temp2) * 0.5f, 0, temp2, temp );
+		float width = height * 0.8181818f;
+		rect = new Rect( (Screen.width - width) * 0.5f, 0, width, height );
 
 		idx = 0;
 	}
