@@ -32,20 +32,20 @@ public class SmartPopup:MonoBehaviour {
     float x = w * 0.05f;
     float y = (h - th)*0.5f;
     float width = w*0.9f;
-    float tenth = width*0.033768225f;
+    float edge = width*0.033768225f;
     
-    tall[0] = new Rect(x,y,width,tenth);
-    y += tenth;
+    tall[0] = new Rect(x,y,width,edge);
+    y += edge;
     tall[1] = new Rect(x,y,width,Mathf.Round(width*1.2670025f));
     y += tall[1].height;
-    tall[2] = new Rect(x,y,width,tenth);
+    tall[2] = new Rect(x,y,width,edge);
     midtall = new Vector2(tall[2].x + (tall[2].width*0.5f),tall[2].y + (tall[2].height*0.5f));
     y = (h - sh)*0.5f;
-    smal[0] = new Rect(x,y,width,tenth);
-    y += tenth;
+    smal[0] = new Rect(x,y,width,edge);
+    y += edge;
     smal[1] = new Rect(x,y,width,Mathf.Round(width*0.5588173f));
     y += smal[1].height;
-    smal[2] = new Rect(x,y,width,tenth);
+    smal[2] = new Rect(x,y,width,edge);
     midsmal = new Vector2(smal[2].x + (smal[2].width*0.5f),smal[2].y + (smal[2].height*0.5f));
     tall[1].y -= 2f;
     tall[1].height += 4f;
